@@ -1,0 +1,318 @@
+using System;
+using System.Threading;
+using System.Runtime.InteropServices;
+using System.Diagnostics;
+
+namespace Agilent.Api.N6030A.Pci
+{
+	#region WaitHandles
+	
+	public class U2IntSync : WaitHandle
+	{
+		private IntPtr m_handle;
+
+		public U2IntSync(IntPtr handle)
+		{
+			m_handle = handle;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override bool WaitOne(TimeSpan timeout, [MarshalAs(UnmanagedType.U1)] bool exitContext)
+		{
+			// The TimeSpan argument is ignored and the wait always lasts 1000 ms.
+			return WaitOne(1000, exitContext);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override bool WaitOne()
+		{
+			// The parameterless wait uses a 100000 ms timeout.
+			return WaitOne(100000, false);
+		}
+	}
+	#endregion
+
+	#region Emulated Async Results
+
+	/// <summary>
+	/// The result is always reported as complete, and its event starts signalled, so a wait on it
+	/// returns at once.
+	/// </summary>
+	internal class FakeAsyncResult : IAsyncResult
+	{
+		private ManualResetEvent _Event;
+		protected object _AsyncState;
+
+		protected virtual void Cleanup()
+		{
+			_AsyncState = null;
+		}
+
+		public FakeAsyncResult()
+		{
+			// this actually should just be "true" to reflect the completion
+			// semantics of the emulated method.
+			_Event = new ManualResetEvent(true);
+			_AsyncState = null;
+		}
+
+		#region IAsyncResult
+
+		public virtual Object AsyncState
+		{
+			get
+			{
+				return _AsyncState;
+			}
+		}
+
+		public virtual System.Threading.WaitHandle AsyncWaitHandle
+		{
+			get
+			{
+				return _Event;
+			}
+		}
+
+		public virtual bool CompletedSynchronously
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return true;
+			}
+		}
+
+		public virtual bool IsCompleted
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return true;
+			}
+		}
+		#endregion
+	}
+
+	internal class U2FakeAsyncResult : IAsyncResult
+	{
+		private U2IntSync _Event;
+
+		public IntPtr m_handle;
+
+		public U2FakeAsyncResult(IntPtr handle)
+		{
+			_Event = new U2IntSync(handle);
+			m_handle = handle;
+		}
+
+		#region IAsyncResult
+
+		public virtual Object AsyncState
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public virtual System.Threading.WaitHandle AsyncWaitHandle
+		{
+			get
+			{
+				return _Event;
+			}
+		}
+
+		public virtual bool CompletedSynchronously
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return true;
+			}
+		}
+
+		public virtual bool IsCompleted
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return true;
+			}
+		}
+
+		#endregion
+	}
+	#endregion
+
+	#region Async Results quasi-specialized by type...
+
+	#region Read Flash Async Result
+
+	internal class ReadFlashAsyncResult : FakeAsyncResult
+	{
+		private UInt32 _NumBytesToRead;
+
+		protected override void Cleanup()
+		{
+			base.Cleanup();
+
+			_NumBytesToRead = 0;
+		}
+
+		protected void CheckResult(UInt32 result)
+		{
+			Debug.Assert(result == _NumBytesToRead);
+		}
+
+		#region Methods
+
+		public int End(int timeoutMilliseconds)
+		{
+			Cleanup();
+
+			return 0;
+		}
+
+		public void End()
+		{
+			Cleanup();
+		}
+
+		public void Cancel()
+		{
+			Cleanup();
+		}
+
+		#endregion
+	}
+
+	#region Write Flash Async Result
+
+	internal class WriteFlashAsyncResult : FakeAsyncResult
+	{
+
+		#region Methods
+
+		public int End(int timeoutMilliseconds)
+		{
+			return 0;
+		}
+
+		public void End()
+		{
+		}
+
+		public void Cancel()
+		{
+		}
+
+		#endregion
+	}
+	#endregion
+	#endregion
+
+	internal class U2InterruptAsyncResult : U2FakeAsyncResult
+	{
+
+		#region Construction
+
+		public U2InterruptAsyncResult(IntPtr handle) : base(handle)
+		{
+		}
+
+		#endregion
+
+		#region Methods
+
+		public unsafe int End(int timeoutMilliseconds)
+		{
+
+			// if a value of -1 is passed, we must substitute in a reasonable timeout.  For this
+			// object we assume that we're expecting AN INTERRUPT
+			if (timeoutMilliseconds < 0)
+				timeoutMilliseconds = 1000000;
+
+			return (int)Module.EndWaitForU2Interrupt((void*)m_handle, 0, 0, (UInt32)(timeoutMilliseconds));
+		}
+
+		public void Cancel()
+		{
+		}
+
+		#endregion
+	}
+
+	#region Read U2 Register Async/Sync Result
+
+	internal class ReadU2RegisterAsyncResult : FakeAsyncResult
+	{
+		private UInt32 _Value;
+		#region protected **OBSOLETE ** methods
+
+		protected override void Cleanup()
+		{
+		}
+
+		#endregion
+
+		#region Methods
+
+		public int End(int timeoutMilliseconds)
+		{
+			Cleanup();
+
+			return 0;
+		}
+
+		public void End()
+		{
+			Cleanup();
+		}
+
+		public void Cancel()
+		{
+			Cleanup();
+		}
+
+		#endregion
+
+		#region Properties
+
+		public UInt32 Value
+		{
+			get
+			{
+				return _Value;
+			}
+		}
+
+		#endregion
+	}
+	#endregion
+
+	#region Write U2 Register Async/Sync Result
+
+	internal class WriteU2RegisterAsyncResult : FakeAsyncResult
+	{
+		#region Methods
+
+		public int End(int timeoutMilliseconds)
+		{
+			return 0;
+		}
+
+		public void End()
+		{
+		}
+
+		public void Cancel()
+		{
+		}
+
+		#endregion
+	}
+	#endregion
+	#endregion
+}
