@@ -1,31 +1,34 @@
 internal class Module
 {
     /// <summary>
-    /// Unmanaged with PreserveSig binds straight to a native entry point, so the int result comes
+    /// DllImport with PreserveSig binds straight to a native entry point, so the int result comes
     /// back raw and is never turned into an exception. SuppressUnmanagedCodeSecurity skips the
     /// per-call permission stack walk, so callers must check permissions themselves.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe int Discover(uint* p0, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** p1);
 
     /// <summary>
     /// Pass exactly the count and list that Discover returned. Freeing a list twice or with a
     /// different count hands the native side a size that does not match its own allocation.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe void FreeDeviceList(int p0, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** p1);
 
     /// <summary>
     /// p0 is a native session handle from OpenSessionExStr. The uint result is a native status
     /// code, and p3 receives the value only when the call writes it.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ReadU1Register(
         void* p0,
         int   p1,
@@ -36,9 +39,10 @@ internal class Module
     /// Same handle and status rules as ReadU1Register; the value in p3 is passed by value rather
     /// than through a pointer.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WriteU1Register(
         void* p0,
         int   p1,
@@ -49,7 +53,7 @@ internal class Module
     /// The value in p2 is sent, and whatever comes back is written through p3, so p3 must point to
     /// writable memory for the whole call.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe uint SpiTransaction(
@@ -62,9 +66,10 @@ internal class Module
     /// This is the device-addressed form of SpiTransaction: p1 selects the target, p3 is sent and
     /// p4 receives the reply.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiDeviceTransaction(
         void* p0,
         int   p1,
@@ -75,9 +80,10 @@ internal class Module
     /// <summary>
     /// Control bits go in p3 as a 16-bit value; nothing is read back beyond the status code.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiControlBits(
         void* p0,
         int   p1,
@@ -88,9 +94,10 @@ internal class Module
     /// p3 receives the value the native side holds for the device. Per its name, this is a stored
     /// value rather than a fresh bus transfer.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiReadShadowDevice(
         void* p0,
         int   p1,
@@ -102,26 +109,29 @@ internal class Module
     /// allocated until the call returns. The returned handle is what all register, SPI and flash
     /// calls take as p0.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe void* OpenSessionExStr(sbyte* p0);
 
     /// <summary>
     /// Each handle from OpenSessionExStr must be closed exactly once. Using a handle after this
     /// call passes stale native state.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe void CloseSession(void* p0);
 
     /// <summary>
     /// p1 points to p2 bytes, which must stay fixed in memory until the call returns.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ConfigureU2(
         void*   p0,
         byte* p1,
@@ -131,9 +141,10 @@ internal class Module
     /// The buffer at p2 must hold at least the number of bytes requested, or the native side writes
     /// past it.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ReadFlash(
         void*  p0,
         uint   p1,
@@ -141,9 +152,10 @@ internal class Module
         uint   p3,
         uint   p4);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmReadU2Register(
         void*   p0,
         ushort p1,
@@ -152,9 +164,10 @@ internal class Module
     /// <summary>
     /// p2 and p3 describe one buffer, which must stay pinned for the whole synchronous transfer.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmSynchronousU2Transfer(
         void*  p0,
         int    p1,
@@ -165,9 +178,10 @@ internal class Module
     /// This starts an overlapped wait and fills p1 and p2. Both must be handed unchanged to
     /// EndWaitForU2Interrupt, and any memory they refer to must not move in between.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint BeginWaitForU2Interrupt(
         void*     p0,
         void** p1,
@@ -177,9 +191,10 @@ internal class Module
     /// This completes the wait begun by BeginWaitForU2Interrupt using the same p1 and p2; p3 limits
     /// how long it waits.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint EndWaitForU2Interrupt(
         void*    p0,
         void** p1,
@@ -189,18 +204,20 @@ internal class Module
     /// <summary>
     /// p2 points to p3 bytes to program at offset p1.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WriteFlash(
         void*   p0,
         uint    p1,
         byte* p2,
         uint    p3);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmWriteU2Register(
         void*     p0,
         ushort p1,
@@ -210,31 +227,31 @@ internal class Module
     /// These entry points back native C++ exception handling across the managed boundary and are
     /// not meant to be called directly.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe int __CxxQueryExceptionSize();
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe int __CxxRegisterExceptionObject(
         void* p0,
         void* p1);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe void __CxxUnregisterExceptionObject(
         void* p0,
         int   p1);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe int __CxxDetectRethrow(void* p0);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe int __CxxExceptionFilter(
@@ -243,7 +260,7 @@ internal class Module
         int    p2,
         void*  p3);
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe void _CxxThrowException(
@@ -253,7 +270,7 @@ internal class Module
     /// <summary>
     /// The result is returned raw as an int, like the other entry points.
     /// </summary>
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged |
+    [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe int NativeHelper(

@@ -1,7 +1,6 @@
 /// <summary>
 /// This holds one int as a reference-type object.
 /// </summary>
-[System.Runtime.CompilerServices.RequiredAttributeAttribute(typeof(__boxed_System_Int32))] 
 internal class __boxed_System_Int32
 {
 	/// <summary>

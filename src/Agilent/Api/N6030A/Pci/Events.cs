@@ -168,6 +168,22 @@ namespace Agilent.Api.N6030A.Pci
 
 		#region Methods
 
+		public unsafe void Begin(IntPtr handle, UInt32 flashOffsetInBytes, UInt32 numBytesToRead, byte[] bytes, UInt32 offset, object asyncState)
+		{
+			UInt32 result;
+
+			_AsyncState = asyncState;
+			_NumBytesToRead = numBytesToRead;
+
+			fixed (byte* pBytes = bytes)
+				result = Module.ReadFlash((void*)handle, flashOffsetInBytes, pBytes, offset, numBytesToRead);
+
+			if (result != _NumBytesToRead)
+				throw new N6030AException(N6030AError.kTimedOut);
+
+			CheckResult(result);
+		}
+
 		public int End(int timeoutMilliseconds)
 		{
 			Cleanup();
@@ -194,6 +210,15 @@ namespace Agilent.Api.N6030A.Pci
 	{
 
 		#region Methods
+
+		public unsafe void Begin(IntPtr handle, UInt32 flashOffsetInBytes, UInt32 numBytesToWrite, byte[] bytes, UInt32 offset, object asyncState)
+		{
+			_AsyncState = asyncState;
+
+			fixed (byte* pBytes = bytes)
+				if (Module.WriteFlash((void*)handle, flashOffsetInBytes, pBytes + offset, numBytesToWrite) != 0)
+					throw new N6030AException(N6030AError.kTimedOut);
+		}
 
 		public int End(int timeoutMilliseconds)
 		{
@@ -226,6 +251,12 @@ namespace Agilent.Api.N6030A.Pci
 
 		#region Methods
 
+		public unsafe void Begin(IntPtr handle, object asyncState)
+		{
+			if (Module.BeginWaitForU2Interrupt((void*)handle, null, null) != 0)
+				throw new N6030AException(N6030AError.kTimedOut);
+		}
+
 		public unsafe int End(int timeoutMilliseconds)
 		{
 
@@ -234,7 +265,7 @@ namespace Agilent.Api.N6030A.Pci
 			if (timeoutMilliseconds < 0)
 				timeoutMilliseconds = 1000000;
 
-			return (int)Module.EndWaitForU2Interrupt((void*)m_handle, 0, 0, (UInt32)(timeoutMilliseconds));
+			return (int)Module.EndWaitForU2Interrupt((void*)m_handle, null, null, (UInt32)(timeoutMilliseconds));
 		}
 
 		public void Cancel()
@@ -258,6 +289,15 @@ namespace Agilent.Api.N6030A.Pci
 		#endregion
 
 		#region Methods
+
+		public unsafe void Begin(IntPtr handle, System.UInt16 address, object asyncState)
+		{
+			_AsyncState = asyncState;
+
+			fixed (UInt32* pValue = &_Value)
+				if (Module.WdmReadU2Register((void*)handle, address, pValue) != 0)
+					throw new N6030AException(N6030AError.kTimedOut);
+		}
 
 		public int End(int timeoutMilliseconds)
 		{
@@ -297,6 +337,14 @@ namespace Agilent.Api.N6030A.Pci
 	internal class WriteU2RegisterAsyncResult : FakeAsyncResult
 	{
 		#region Methods
+
+		public unsafe void Begin(IntPtr handle, System.UInt16 address, UInt32 value, object asyncState)
+		{
+			_AsyncState = asyncState;
+
+			if (Module.WdmWriteU2Register((void*)handle, address, value) != 0)
+				throw new N6030AException(N6030AError.kTimedOut);
+		}
 
 		public int End(int timeoutMilliseconds)
 		{

@@ -20,6 +20,13 @@ namespace Agilent.Api.N6030A.Pci
         private int _DeviceNumber;
         private int _SlotNumber;
 
+        public PciQAddress(int busNumber, int deviceNumber, int slotNumber) : base(CreateChildren(busNumber, deviceNumber, slotNumber))
+        {
+            this._BusNumber = busNumber;
+            this._DeviceNumber = deviceNumber;
+            this._SlotNumber = slotNumber;
+        }
+
         /// <summary>
         /// The order is bus, device, slot, and each int is boxed into the array. Code reading the
         /// children by index depends on this order.

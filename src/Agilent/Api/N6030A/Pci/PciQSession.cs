@@ -552,6 +552,12 @@ namespace Agilent.Api.N6030A.Pci
 
 		public override bool AmbientTemperatureShutdown
 		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return (SpiReadShadow(9, 0) & 0x1) != 0;
+			}
+
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
@@ -562,6 +568,12 @@ namespace Agilent.Api.N6030A.Pci
 
 		public override bool VirtexTemperatureShutdown
 		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return (SpiReadShadow(10, 0) & 0x1) != 0;
+			}
+
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
@@ -572,6 +584,12 @@ namespace Agilent.Api.N6030A.Pci
 
 		public override bool QuietusTemperatureShutdown
 		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return (SpiReadShadow(11, 0) & 0x1) != 0;
+			}
+
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{

@@ -21,7 +21,7 @@ namespace Agilent.Api.N6030A.Pci
 		{
 			_PinnedBytes = new GCHandle();
 			
-			_Bytes = null;
+			_Bytes = preExistingBuffer;
 			_Length = length;
 
 			UInt32 addr;
@@ -29,7 +29,7 @@ namespace Agilent.Api.N6030A.Pci
 			_PinnedBytes = GCHandle.Alloc(preExistingBuffer, GCHandleType.Pinned);
 
 			IntPtr ipointer = _PinnedBytes.AddrOfPinnedObject();
-			addr = (UInt32)ipointer.ToInt32();
+			addr = (UInt32)ipointer.ToInt64();
 			// Rounds the pinned address up to a multiple of 4. Address 0x1002 gives 0x1004, so the
 			// offset is 2. The offset is 0 to 3, and Length is not reduced by it.
 			_Offset = ((((int)addr + 0x03) >> 2) << 2) - (int)addr;
@@ -63,7 +63,7 @@ namespace Agilent.Api.N6030A.Pci
 
 				IntPtr tpointer = _PinnedBytes.AddrOfPinnedObject();
 				// Points at the 4-byte-aligned start of the data, not at the array's first byte.
-				address = new IntPtr((int)tpointer + _Offset);
+				address = new IntPtr((long)tpointer + _Offset);
 
 				return address;
 			}
@@ -127,6 +127,14 @@ namespace Agilent.Api.N6030A.Pci
 	{
 		#region Methods
 
+		public unsafe void Begin(IntPtr handle, PciStreamingBuffer buffer, int offset, int count, object asyncState)
+		{
+			_AsyncState = asyncState;
+
+			if (Module.WdmSynchronousU2Transfer((void*)handle, 0, (void*)(buffer.Address + offset), (UInt32)count) != 0)
+				throw new N6030AException(N6030AError.kTimedOut);
+		}
+
 		public int End(int timeoutMilliseconds)
 		{
 			return 0;
@@ -148,6 +156,14 @@ namespace Agilent.Api.N6030A.Pci
 	internal class StreamToU2AsyncResult : FakeAsyncResult
 	{
 		#region Methods
+
+		public unsafe void Begin(IntPtr handle, PciStreamingBuffer buffer, int offset, int count, object asyncState)
+		{
+			_AsyncState = asyncState;
+
+			if (Module.WdmSynchronousU2Transfer((void*)handle, 1, (void*)(buffer.Address + offset), (UInt32)count) != 0)
+				throw new N6030AException(N6030AError.kTimedOut);
+		}
 
 		public int End(int timeoutMilliseconds)
 		{

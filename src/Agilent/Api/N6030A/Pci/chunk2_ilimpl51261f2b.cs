@@ -8,6 +8,27 @@ namespace Agilent.Api.N6030A.Pci
 
     public class PciQExplorer : InternalN6030AExplorer
     {
+        /// <summary>
+        /// One resource per card that the driver lists; the list is handed back to the driver as
+        /// it came.
+        /// </summary>
+        public override unsafe InternalN6030AResource[] FindResources()
+        {
+            uint count = 0;
+            _QDeviceInfo* list = null;
+
+            if (Module.Discover(&count, &list) != 0)
+                return new InternalN6030AResource[0];
+
+            InternalN6030AResource[] resources = new InternalN6030AResource[count];
+
+            for (int i = 0; i < count; i++)
+                resources[i] = new PciQResource(new string(list[i].DevicePath), list[i].BusNumber, list[i].DeviceNumber, list[i].SlotNumber, new string(list[i].LocationDescription), new Hashtable());
+
+            Module.FreeDeviceList((int)count, &list);
+
+            return resources;
+        }
     }
 
     /// <summary>
