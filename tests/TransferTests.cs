@@ -87,6 +87,13 @@ namespace PciQ.Tests
             Assert.Throws<N6030AException>(() => session.EndWaitForU2Interrupt(wait));
             Assert.InRange(clock.ElapsedMilliseconds, 90, 5000);
 
+            wait = session.BeginWaitForU2Interrupt(null);
+            clock.Restart();
+            Assert.False(wait.AsyncWaitHandle.WaitOne(TimeSpan.FromMilliseconds(1500)));
+            Assert.InRange(clock.ElapsedMilliseconds, 1400, 5000);
+            session.EndStreamToU2(session.BeginStreamToU2(buffer, 0, 4, null));
+            Assert.True(wait.AsyncWaitHandle.WaitOne());
+
             buffer.Free();
             session.Close();
         }

@@ -16,11 +16,23 @@ namespace Agilent.Api.N6030A.Pci
 			m_handle = handle;
 		}
 
+		// The handle is the card's, not a system wait handle: the wait is the card's U2 interrupt wait.
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override unsafe bool WaitOne(int millisecondsTimeout)
+		{
+			return Module.EndWaitForU2Interrupt((void*)m_handle, null, null, (UInt32)millisecondsTimeout) == 0;
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool WaitOne(TimeSpan timeout, [MarshalAs(UnmanagedType.U1)] bool exitContext)
 		{
-			// The TimeSpan argument is ignored and the wait always lasts 1000 ms.
-			return WaitOne(1000, exitContext);
+			return WaitOne((int)timeout.TotalMilliseconds, exitContext);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override bool WaitOne(TimeSpan timeout)
+		{
+			return WaitOne(timeout, false);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
