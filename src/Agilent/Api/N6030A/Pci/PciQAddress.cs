@@ -33,8 +33,7 @@ namespace Agilent.Api.N6030A.Pci
         /// </summary>
         private static object[] CreateChildren(int busNumber, int deviceNumber, int slotNumber)
         {
-            object[] objArray1 = new object[] { busNumber, deviceNumber, slotNumber };
-            return objArray1;
+            return new object[] { busNumber, deviceNumber, slotNumber };
         }
 
         public int BusNumber

@@ -678,18 +678,18 @@ namespace Agilent.Api.N6030A.Pci
 
 			uint current, mask, dac;
 
-			current = (System.UInt16)SpiReadShadow((System.UInt16)device, 0);
+			current = (System.UInt16)SpiReadShadow(device, 0);
 			// Only the top two bits of the current value are kept, and bits 12 and 13 are cleared.
 			// For example, a current value of 0xC123 with Dac 0x456 gives 0xC456.
 			mask = 0xC000;
 
-			dac = (uint)(System.UInt16)(((uint)Dac) & 0xFFFF & 0xFFF);
+			dac = ((uint)Dac) & 0xFFFF & 0xFFF;
 
 			uint data = (((mask) & current) | dac);
 
 			// The SPI write is skipped when the value is unchanged.
 			if (data != current)
-				SpiDeviceTransaction((System.UInt16)device, 0, data, _SpiTimeout);
+				SpiDeviceTransaction(device, 0, data, _SpiTimeout);
 		}
 
 		#endregion
@@ -854,9 +854,9 @@ namespace Agilent.Api.N6030A.Pci
 		}
 
 
-		public override void EndStreamToU2(IAsyncResult asyncReuslt)
+		public override void EndStreamToU2(IAsyncResult asyncResult)
 		{
-			StreamToU2AsyncResult result = asyncReuslt as StreamToU2AsyncResult;
+			StreamToU2AsyncResult result = asyncResult as StreamToU2AsyncResult;
 
 			if (result.End(_U2Timeout) != 0)
 				throw new N6030AException(N6030AError.kTimedOut);
