@@ -9,7 +9,7 @@ internal class Module
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
-    public static extern unsafe int Discover(uint* p0, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** p1);
+    public static extern unsafe int Discover(uint* count, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** list);
 
     /// <summary>
     /// Pass exactly the count and list that Discover returned. Freeing a list twice or with a
@@ -19,101 +19,101 @@ internal class Module
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
-    public static extern unsafe void FreeDeviceList(int p0, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** p1);
+    public static extern unsafe void FreeDeviceList(int count, Agilent.Api.N6030A.Pci.WdmInterOp._QDeviceInfo** list);
 
     /// <summary>
-    /// p0 is a native session handle from OpenSessionExStr. The uint result is a native status
-    /// code, and p3 receives the value only when the call writes it.
+    /// handle is a native session handle from OpenSessionExStr. The uint result is a native status
+    /// code, and value receives the register's value only when the call writes it.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ReadU1Register(
-        void* p0,
-        int   p1,
-        ushort p2,
-        uint* p3);
+        void* handle,
+        int   timeoutMilliseconds,
+        ushort register,
+        uint* value);
 
     /// <summary>
-    /// Same handle and status rules as ReadU1Register; the value in p3 is passed by value rather
-    /// than through a pointer.
+    /// Same handle and status rules as ReadU1Register; value is passed by value rather than through
+    /// a pointer.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WriteU1Register(
-        void* p0,
-        int   p1,
-        ushort p2,
-        uint    p3);
+        void* handle,
+        int   timeoutMilliseconds,
+        ushort register,
+        uint    value);
 
     /// <summary>
-    /// The value in p2 is sent, and whatever comes back is written through p3, so p3 must point to
-    /// writable memory for the whole call.
+    /// The value in data is sent, and whatever comes back is written through reply, so reply must
+    /// point to writable memory for the whole call.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe uint SpiTransaction(
-        void* p0,
-        ushort p1,
-        uint   p2,
-        uint* p3);
+        void* handle,
+        ushort address,
+        uint   data,
+        uint* reply);
 
     /// <summary>
-    /// This is the device-addressed form of SpiTransaction: p1 selects the target, p3 is sent and
-    /// p4 receives the reply.
+    /// This is the device-addressed form of SpiTransaction: device selects the target, data is sent
+    /// and reply receives the reply.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiDeviceTransaction(
-        void* p0,
-        int   p1,
-        ushort p2,
-        uint   p3,
-        uint* p4);
+        void* handle,
+        int   device,
+        ushort address,
+        uint   data,
+        uint* reply);
 
     /// <summary>
-    /// Control bits go in p3 as a 16-bit value; nothing is read back beyond the status code.
+    /// Control bits go in bits as a 16-bit value; nothing is read back beyond the status code.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiControlBits(
-        void* p0,
-        int   p1,
-        ushort p2,
-        ushort p3);
+        void* handle,
+        int   register,
+        ushort mask,
+        ushort bits);
 
     /// <summary>
-    /// p3 receives the value the native side holds for the device. Per its name, this is a stored
-    /// value rather than a fresh bus transfer.
+    /// value receives the value the native side holds for the device. Per its name, this is a
+    /// stored value rather than a fresh bus transfer.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint SpiReadShadowDevice(
-        void* p0,
-        int   p1,
-        ushort p2,
-        uint* p3);
+        void* handle,
+        int   device,
+        ushort address,
+        uint* value);
 
     /// <summary>
-    /// p0 is a native 8-bit string, so a managed string must be converted and kept pinned or
-    /// allocated until the call returns. The returned handle is what all register, SPI and flash
-    /// calls take as p0.
+    /// devicePath is a native 8-bit string, so a managed string must be converted and kept pinned
+    /// or allocated until the call returns. The returned handle is what all register, SPI and flash
+    /// calls take as handle.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
-    public static extern unsafe void* OpenSessionExStr(sbyte* p0);
+    public static extern unsafe void* OpenSessionExStr(sbyte* devicePath);
 
     /// <summary>
     /// Each handle from OpenSessionExStr must be closed exactly once. Using a handle after this
@@ -123,105 +123,106 @@ internal class Module
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
-    public static extern unsafe void CloseSession(void* p0);
+    public static extern unsafe void CloseSession(void* handle);
 
     /// <summary>
-    /// p1 points to p2 bytes, which must stay fixed in memory until the call returns.
+    /// data points to length bytes, which must stay fixed in memory until the call returns.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ConfigureU2(
-        void*   p0,
-        byte* p1,
-        uint  p2);
+        void*   handle,
+        byte* data,
+        uint  length);
 
     /// <summary>
-    /// The buffer at p2 must hold at least the number of bytes requested, or the native side writes
-    /// past it.
+    /// The buffer at bytes must hold at least the number of bytes requested, or the native side
+    /// writes past it.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint ReadFlash(
-        void*  p0,
-        uint   p1,
-        void* p2,
-        uint   p3,
-        uint   p4);
+        void*  handle,
+        uint   flashOffset,
+        void* bytes,
+        uint   offset,
+        uint   count);
 
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmReadU2Register(
-        void*   p0,
-        ushort p1,
-        uint* p2);
+        void*   handle,
+        ushort address,
+        uint* value);
 
     /// <summary>
-    /// p2 and p3 describe one buffer, which must stay pinned for the whole synchronous transfer.
+    /// buffer and count describe one buffer, which must stay pinned for the whole synchronous
+    /// transfer.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmSynchronousU2Transfer(
-        void*  p0,
-        int    p1,
-        void* p2,
-        uint   p3);
+        void*  handle,
+        int    direction,
+        void* buffer,
+        uint   count);
 
     /// <summary>
-    /// This starts an overlapped wait and fills p1 and p2. Both must be handed unchanged to
-    /// EndWaitForU2Interrupt, and any memory they refer to must not move in between.
+    /// This starts an overlapped wait and fills eventHandle and overlapped. Both must be handed
+    /// unchanged to EndWaitForU2Interrupt, and any memory they refer to must not move in between.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint BeginWaitForU2Interrupt(
-        void*     p0,
-        void** p1,
-        _OVERLAPPED** p2);
+        void*     handle,
+        void** eventHandle,
+        _OVERLAPPED** overlapped);
 
     /// <summary>
-    /// This completes the wait begun by BeginWaitForU2Interrupt using the same p1 and p2; p3 limits
-    /// how long it waits.
+    /// This completes the wait begun by BeginWaitForU2Interrupt using the same eventHandle and
+    /// overlapped; timeoutMilliseconds limits how long it waits.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint EndWaitForU2Interrupt(
-        void*    p0,
-        void** p1,
-        _OVERLAPPED** p2,
-        uint     p3);
+        void*    handle,
+        void** eventHandle,
+        _OVERLAPPED** overlapped,
+        uint     timeoutMilliseconds);
 
     /// <summary>
-    /// p2 points to p3 bytes to program at offset p1.
+    /// data points to count bytes to program at offset flashOffset.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WriteFlash(
-        void*   p0,
-        uint    p1,
-        byte* p2,
-        uint    p3);
+        void*   handle,
+        uint    flashOffset,
+        byte* data,
+        uint    count);
 
     [System.Runtime.CompilerServices.MethodImpl(
                                                 System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     [System.Runtime.InteropServices.DllImport("PciQNative")]
     public static extern unsafe uint WdmWriteU2Register(
-        void*     p0,
-        ushort p1,
-        uint     p2);
+        void*     handle,
+        ushort address,
+        uint     value);
 
     /// <summary>
     /// These entry points back native C++ exception handling across the managed boundary and are
