@@ -59,13 +59,9 @@ namespace Agilent.Api.N6030A.Pci
 		{
 			get
 			{
-				IntPtr address = (IntPtr)0;
-
 				IntPtr tpointer = _PinnedBytes.AddrOfPinnedObject();
 				// Points at the 4-byte-aligned start of the data, not at the array's first byte.
-				address = new IntPtr((long)tpointer + _Offset);
-
-				return address;
+				return new IntPtr((long)tpointer + _Offset);
 			}
 		}
 
